@@ -42,7 +42,7 @@ public class MoveCharacter : MonoBehaviour
 		float newY = before.eulerAngles.x + (-mY * lookSpeed);
 		// eulerAngles.x lies in 0..360, so looking up reads near 360. Pitch is held between 60 and
 		// 300; for example, 65 becomes 60 and 290 becomes 300.
-		if (newY > 60f && newY < 280f) newY = 60f;
+		if (newY > 60f && newY < 180f) newY = 60f;
 		if (newY < 300f && newY > 80f) newY = 300f;
 		if (newY < -60f) newY = -60f;
 		camObject.transform.localRotation = Quaternion.Euler(newY, 0, 0);

@@ -313,6 +313,8 @@ public class Jobs
 		Assert.Equal(60, Pitch, 3);
 		Do("axis Mouse Y 20", "axis Mouse Y 0");
 		Assert.Equal(300, Pitch, 3);
+		Do("axis Mouse Y 4", "axis Mouse Y 0");
+		Assert.Equal(300, Pitch, 3);
 	}
 
 	[Fact]
