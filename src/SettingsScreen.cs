@@ -174,7 +174,7 @@ public class SettingsScreen : MonoBehaviour {
 		{
 			PlayerPrefs.SetFloat("volume", origVolume);
 			float temp = origVolume;
-			if(temp < 0.001f)
+			if(temp < 0.005f)
 			{
 				temp = -80;
 				VolumeText.text = "Muted";

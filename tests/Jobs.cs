@@ -340,7 +340,9 @@ public class Jobs
 		EnterGame();
 		Do("key Menu", "slide Delay 2.3", "slide Volume 0.004");
 		Assert.Equal(("2.25 seconds", 2.25f), (Text("DelayText"), PlayerPrefs.GetFloat("delay", 0)));
+		Do("press Apply", "key Menu", "key Menu");
 		Assert.Equal("Muted", Text("VolumeText"));
+		Assert.True(Get<SettingsScreen>("SettingsPanel").MasterVol.GetFloat("masterVol", out float db) && db == -80);
 		Do("press Quit");
 		Assert.Equal(("Confirm?", true), (Text("QuitText"), Shown("ConfirmNote")));
 		Do("leave Quit", "press Quit");
