@@ -107,8 +107,7 @@ public static class Program
 			Read("usable", g.GetComponent<Button>()?.interactable);
 			Read("hears", g.GetComponent<AudioListener>()?.enabled);
 			Read("at", (t as RectTransform)?.anchoredPosition);
-			Read("position", g.GetComponent<FollowMouse>() ? t.position : null);
-			Read("position", g.GetComponent<CharacterController>() ? t.position : null);
+			Read("position", g.GetComponent<FollowMouse>() || g.GetComponent<CharacterController>() ? t.position : null);
 			Read("facing", g.GetComponent<CharacterController>() ? t.rotation.eulerAngles.y.ToString("F0") : null);
 			Read("pitch", g.GetComponent<Camera>() ? t.localRotation.eulerAngles.x.ToString("F0") : null);
 			Read("offset", g.GetComponent<MeshRenderer>()?.sharedMaterial.GetTextureOffset("_MainTex"));
