@@ -43,13 +43,19 @@ public class Jobs
 	static void Turn(int quarters) => Do("axis Mouse X " + 15 * quarters, "axis Mouse X 0");
 	static void Walk() => Do("axis Vertical 1", "wait 1", "axis Vertical 0");
 
-	// Takes the first torch; then at each barrier places the torch held, names it and takes the next.
-	static void PlayToExit()
+	// From the start: takes the torch on the left and faces along the corridor again.
+	static void TakeFirstTorch()
 	{
 		EnterGame();
 		Turn(-1);
 		Do("key Click");
 		Turn(1);
+	}
+
+	// Takes the first torch; then at each barrier places the torch held, names it and takes the next.
+	static void PlayToExit()
+	{
+		TakeFirstTorch();
 		for (int n = 2; n <= 9; n++)
 		{
 			Walk();
@@ -131,12 +137,9 @@ public class Jobs
 	[Fact]
 	public void PickUpATorch()
 	{
-		EnterGame();
-		Turn(-1);
-		Do("key Click");
+		TakeFirstTorch();
 		Assert.True(Holding);
 		Assert.False(Shown("FloorTorch2"));
-		Turn(1);
 		Walk();
 		Turn(-1);
 		Do("key Click");
@@ -167,10 +170,7 @@ public class Jobs
 	[Fact]
 	public void NameAPlacedTorch()
 	{
-		EnterGame();
-		Turn(-1);
-		Do("key Click");
-		Turn(1);
+		TakeFirstTorch();
 		Walk();
 		Turn(1);
 		Do("key Click", "wait 1.1", "key Submit");
