@@ -104,6 +104,8 @@ public class MessageBox : MonoBehaviour {
 		curFlag = flag;
 		SubmitButton.interactable = false;
 		StartTransition(inputPosition);
+		// An earlier message's pending close would dock the box while naming.
+		CancelInvoke("CloseAfterDelay");
 		// isNaming freezes movement and enables Submit-key handling until a name is stored.
 		GameFlow.SetFlag("isNaming", "true");
 		// Confined lets the cursor reach the field and button.

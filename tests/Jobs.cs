@@ -173,7 +173,8 @@ public class Jobs
 		TakeFirstTorch();
 		Walk();
 		Turn(1);
-		Do("key Click", "wait 1.1", "key Submit");
+		Do("key Click", "wait 3", "key Submit");
+		Assert.Equal(-150, BoxY);
 		Assert.False(Get<Button>("Submit").interactable);
 		Assert.True(GameFlow.GetBool("isNaming"));
 		Do("type  Ember", "press Submit", "wait 1.1");
