@@ -131,8 +131,8 @@ public class SettingsScreen : MonoBehaviour {
 		MarkChanged();
 		float temp = VolumeSlider.value;
 		PlayerPrefs.SetFloat("volume", temp);
-		// Near zero maps to -80 dB. Otherwise the value becomes 20 × ln(v), so 0.65 gives about
-		// -8.6 and 1 gives 0.
+		// Near zero maps to -80 dB. Otherwise the value becomes 20 × log10(v), so 0.65 gives about
+		// -3.7 and 1 gives 0.
 		if(temp < 0.005f)
 		{
 			temp = -80;
@@ -141,7 +141,7 @@ public class SettingsScreen : MonoBehaviour {
 		else
 		{
 			VolumeText.text = Mathf.RoundToInt(temp * 100).ToString() + "%";
-			temp = Mathf.Log (temp) * 20f;
+			temp = Mathf.Log10 (temp) * 20f;
 		}
 		// masterVol must be an exposed parameter on this mixer.
 		MasterVol.SetFloat("masterVol", temp);
@@ -182,7 +182,7 @@ public class SettingsScreen : MonoBehaviour {
 			else
 			{
 				VolumeText.text = Mathf.RoundToInt(temp * 100).ToString() + "%";
-				temp = Mathf.Log (temp) * 20f;
+				temp = Mathf.Log10 (temp) * 20f;
 			}
 			MasterVol.SetFloat("masterVol", temp);
 			// SetValueWithoutNotify keeps the slider callbacks from marking a change again.

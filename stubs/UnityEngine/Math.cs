@@ -77,7 +77,7 @@ namespace UnityEngine
 		public const float Deg2Rad = (float)(Math.PI / 180), Rad2Deg = (float)(180 / Math.PI);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
-		public static float Log(float f) => (float)Math.Log(f);
+		public static float Log10(float f) => (float)Math.Log10(f);
 		public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
 		public static float Clamp01(float value) => Clamp(value, 0, 1);
 	}
