@@ -138,6 +138,8 @@ public class MessageBox : MonoBehaviour {
 	void CloseAfterDelay()
 	{
 		StartTransition(dockedPosition);
-		Cursor.lockState = CursorLockMode.Locked;
+		// The settings panel keeps the cursor free until it closes.
+		if(!GameFlow.GetBool("inSettings"))
+			Cursor.lockState = CursorLockMode.Locked;
 	}
 }

@@ -221,8 +221,10 @@ public class Jobs
 		Do("key Menu");
 		Assert.False(Shown("SettingsContainer"));
 		EnterGame();
+		Walk();
 		SettingsScreen settings = Get<SettingsScreen>("SettingsPanel");
-		Do("key Menu", "hover Brightness");
+		Do("key Menu", "hover Brightness", "wait 3");
+		Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
 		Assert.True(Shown("BrightnessNote"));
 		Do("leave Brightness", "slide Brightness 25", "slide Volume 1");
 		Assert.False(Shown("BrightnessNote"));
