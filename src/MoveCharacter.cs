@@ -28,10 +28,8 @@ public class MoveCharacter : MonoBehaviour
 		if(GameFlow.GetBool("inSettings"))
 			return;
 
-		// vertical carries the Horizontal axis and drives strafing below. horizontal drives
-		// forward motion.
-		float vertical = Input.GetAxis("Horizontal");
-		float horizontal = Input.GetAxis("Vertical");
+		float horizontal = Input.GetAxis("Horizontal");
+		float vertical = Input.GetAxis("Vertical");
 
 		float mX = Input.GetAxis("Mouse X");
 		float mY = Input.GetAxis("Mouse Y");
@@ -49,8 +47,8 @@ public class MoveCharacter : MonoBehaviour
 
 		Vector3 move = Vector3.zero;
 
-		move = transform.forward * horizontal * moveSpeed;
-		move += transform.right * vertical * moveSpeed;
+		move = transform.forward * vertical * moveSpeed;
+		move += transform.right * horizontal * moveSpeed;
 		// Keeps walking level. SimpleMove ignores y and applies gravity itself.
 		move.y = 0;
 
