@@ -45,9 +45,7 @@ public class MoveCharacter : MonoBehaviour
 		if (newY < -60f) newY = -60f;
 		camObject.transform.localRotation = Quaternion.Euler(newY, 0, 0);
 
-		Vector3 move = Vector3.zero;
-
-		move = transform.forward * vertical * moveSpeed;
+		Vector3 move = transform.forward * vertical * moveSpeed;
 		move += transform.right * horizontal * moveSpeed;
 		// Keeps walking level. SimpleMove ignores y and applies gravity itself.
 		move.y = 0;
