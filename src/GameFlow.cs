@@ -88,7 +88,7 @@ public class GameFlow : MonoBehaviour {
 		}
 
 		// Any value other than exactly "true" reads as false.
-		return GameFlags[flag] == "true" ? true : false;
+		return GameFlags[flag] == "true";
 	}
 
 	public static int GetInt(string flag)
